@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameCompletehanlder : MonoBehaviour {
+	int t;
+	public Text userCashText;
+	// Use this for initialization
+	void Start () {
+		// Game time stays frozen while this dialog shows. Next and restart set it back to 1.
+		Time.timeScale = 0;
+		print ("Next Level is " + PlayerPrefs.GetInt ("CurrentLevel"));
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+
+	public void Home()
+	{
+		Application.LoadLevel ("MainMenu");
+	}
+	public void Next()
+	{
+		Time.timeScale = 1;
+		// ShowGameComplete has already incremented CurrentLevel, so after Level3 t is 4. A value
+		// of 10 sends the player to the main menu.
+		t = PlayerPrefs.GetInt ("CurrentLevel");
+		if (t == 10) {
+			Application.LoadLevel("MainMenu");		
+		}
+
+		Application.LoadLevel ("Level" + t);
+		print ("Next Level is "+t);
+	}
+	public void restart()
+	{
+		Application.LoadLevel(Application.loadedLevel);
+		Time.timeScale = 1;
+	}
+
+	void GetLevelWinPrice(int cashPrice)
+	{
+		userCashText.text = ""+cashPrice;
+		int userCash = PlayerPrefs.GetInt ("UserCash");
+		userCash +=cashPrice;
+		PlayerPrefs.SetInt ("UserCash", userCash);
+	} 
+
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class MainMenuHandler : MonoBehaviour {
+	int t;
+	// Use this for initialization
+	void Awake () {
+		
+	}
+	void Start () {
+		// Every main menu start sets the cash to 500, overwriting anything stored before.
+		PlayerPrefs.SetInt ("UserCash", 500);
+	}
+	// Update is called once per frame
+	void Update () {
+	}
+	public void playButtonClicked()
+	{
+		Application.LoadLevel ("bus Selection");
+		GameObject.FindObjectOfType<GoogleMobileAdsDemoScript> ().ShowInterstitial ();
+		print ("levelLoaded");
+
+	}
+}
