@@ -49,10 +49,10 @@ public class FinalPositionScript1 : MonoBehaviour {
 		if(PassengerCount==6 && isPassengerIsInTheBus == false){	
 			DriveBusAgain();
 		}
-		// isgameComplete is true only from ActivateParking to DriveBusAgain. The angle is
-		// assigned, not added: at 60 fps y is about 0.0167*90 = 1.5 degrees.
+		// isgameComplete is true only from ActivateParking to DriveBusAgain: the pivot turns 90
+		// degrees a second.
 		if (isgameComplete) {
-			pivot.transform.localEulerAngles = new Vector3(0,Time.deltaTime*90,0);
+			pivot.transform.localEulerAngles += new Vector3(0,Time.deltaTime*90,0);
 		}
 	}
 	
