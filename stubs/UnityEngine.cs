@@ -312,7 +312,7 @@ namespace UnityEngine {
 		}
 
 		// Unity finds these methods by name, private ones too, and logs what a script throws.
-		public static void Call (MonoBehaviour b, string name, object value)
+		internal static void Call (MonoBehaviour b, string name, object value)
 		{
 			MethodInfo m = b.GetType ().GetMethod (name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
 			try {
