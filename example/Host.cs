@@ -34,8 +34,7 @@ public static class Host {
 		try {
 			switch (w.Length > 0 ? w [0] : "") {
 			case "click":
-				MonoBehaviour script = Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<MonoBehaviour> ())
-					.FirstOrDefault (b => b.GetType ().GetMethod (w [1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
+				MonoBehaviour script = GameObject.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => b.GetType ().GetMethod (w [1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
 				if (!script) throw new ArgumentException ("no script in this scene has " + w [1]);
 				script.gameObject.SendMessage (w [1], w.Length > 2 ? (object)int.Parse (w [2]) : null);
 				Step ();
@@ -50,7 +49,7 @@ public static class Host {
 				break;
 			case "arrive":
 				GameObject end = Find (w [1]);
-				foreach (splineMove walker in Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<splineMove> ()).Where (m => m.enabled).ToArray ())
+				foreach (splineMove walker in GameObject.FindObjectsOfType<splineMove> ().Where (m => m.enabled).ToArray ())
 					end.SendMessage ("OnTriggerEnter", walker.GetComponent<Collider> ());
 				Step ();
 				break;
@@ -123,8 +122,9 @@ public static class Host {
 	{
 		GameObject passengers = Make ("Passengers", stop);
 		for (int i = 1; i <= 6; i++) {
-			Make ("Passenger" + i, passengers, typeof (Collider), typeof (Animator), typeof (splineMove)).tag = "Passengers";
-			passengers.transform.GetChild (i - 1).GetComponent<splineMove> ().enabled = false;
+			GameObject passenger = Make ("Passenger" + i, passengers, typeof (Collider), typeof (Animator), typeof (splineMove));
+			passenger.tag = "Passengers";
+			passenger.GetComponent<splineMove> ().enabled = false;
 		}
 		return passengers;
 	}

@@ -19,7 +19,12 @@ namespace UnityEngine {
 
 		public static T FindObjectOfType<T> () where T : Object
 		{
-			return Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<T> ()).FirstOrDefault ();
+			return FindObjectsOfType<T> ().FirstOrDefault ();
+		}
+
+		public static T[] FindObjectsOfType<T> () where T : Object
+		{
+			return Engine.objects.Where (g => g.activeInHierarchy).SelectMany (g => g.GetComponents<T> ()).ToArray ();
 		}
 
 		public static Object Instantiate (Object original)

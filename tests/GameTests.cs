@@ -58,7 +58,7 @@ public class GameTests {
 
 	static int Walking ()
 	{
-		return Engine.objects.Where (g => g.activeInHierarchy).Select (g => g.GetComponent<splineMove> ()).Count (m => m && m.enabled);
+		return GameObject.FindObjectsOfType<splineMove> ().Count (m => m.enabled);
 	}
 
 	static bool Parked ()
