@@ -66,6 +66,13 @@ public class GameTests {
 		return GameObject.Find ("Bus").GetComponent<Rigidbody> ().isKinematic;
 	}
 
+	// The scene is loaded and game time runs.
+	static void AssertRunning (string scene)
+	{
+		Assert.Equal (scene, Application.loadedLevelName);
+		Assert.Equal (1, Time.timeScale);
+	}
+
 	static string CameraTarget ()
 	{
 		return UnityEngine.Object.FindObjectOfType<VehicleCameraController> ().target.gameObject.name;
@@ -134,11 +141,9 @@ public class GameTests {
 		Play ("wait 121", "click GetLevelFailPrice");
 		Assert.Equal ("0", Text ("CashText"));
 		Play ("click Restart");
-		Assert.Equal ("Level3", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("Level3");
 		Play ("click ShowGameButtons", "wait 121", "click Home");
-		Assert.Equal ("MainMenu", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("MainMenu");
 	}
 
 	[Fact]
@@ -155,11 +160,9 @@ public class GameTests {
 		Assert.NotEqual (time, Text ("TimeText"));
 		Assert.False (Active ("PauseDialogue"));
 		Play ("click pauseButtonClicked", "click restartButtonClicked");
-		Assert.Equal ("Level1", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("Level1");
 		Play ("click pauseButtonClicked", "click homebuttonclicked");
-		Assert.Equal ("MainMenu", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("MainMenu");
 	}
 
 	[Fact]
@@ -229,12 +232,10 @@ public class GameTests {
 		Assert.Equal ("200", Text ("UserCashText"));
 		Assert.Equal (700, PlayerPrefs.GetInt ("UserCash"));
 		Play ("click Next");
-		Assert.Equal ("Level3", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("Level3");
 		ToFinalStop (2);
 		Play ("wait 1.5", "click restart");
-		Assert.Equal ("Level2", Application.loadedLevelName);
-		Assert.Equal (1, Time.timeScale);
+		AssertRunning ("Level2");
 		ToFinalStop (2);
 		Play ("wait 1.5", "click Home");
 		Assert.Equal ("MainMenu", Application.loadedLevelName);
