@@ -28,6 +28,7 @@ public class GameCompletehanlder : MonoBehaviour {
 		t = PlayerPrefs.GetInt ("CurrentLevel");
 		if (t == 10) {
 			Application.LoadLevel("MainMenu");		
+			return;
 		}
 
 		Application.LoadLevel ("Level" + t);

@@ -111,13 +111,15 @@ public class GameplayScript : MonoBehaviour {
 	{
 		GameObject.FindObjectOfType<GoogleMobileAdsDemoScript> ().ShowInterstitial ();
 		int i;
-		// Winning stores the next level in both keys. Finishing level 3 saves 4, and the menu then
-		// unlocks four levels.
+		// Winning stores the next level in CurrentLevel, and in totalLevels when it is higher.
+		// Finishing level 3 saves 4, and the menu then unlocks four levels.
 		i = PlayerPrefs.GetInt ("CurrentLevel", 1);
 		i++;
 		PlayerPrefs.SetInt ("CurrentLevel", i);
 
-		PlayerPrefs.SetInt ("totalLevels", i);
+		if (i > PlayerPrefs.GetInt ("totalLevels", 1)) {
+			PlayerPrefs.SetInt ("totalLevels", i);
+		}
 		isGameComplete = true;
 		HideGameButtons();
 		GameCompleteDialog.SetActive (true);

@@ -15,12 +15,12 @@ public class LevelHandlerScript : MonoBehaviour {
 		}
 		Time.timeScale = 1;
 		int totalLevels = PlayerPrefs.GetInt ("totalLevels", 1);
-		// locks needs ten entries, and totalLevels must not exceed locks.Length. A totalLevels of
-		// 3 unlocks levels 1 to 3.
+		// locks needs ten entries. A totalLevels of 3 unlocks levels 1 to 3, and 11 (after
+		// winning Level10) unlocks them all.
 		for (int i=0 ;i<10; i ++) {
 			locks[i].SetActive(true);
 		}
-		for (int i=0 ;i<totalLevels; i ++) {
+		for (int i=0 ;i<totalLevels && i<locks.Length; i ++) {
 			locks[i].SetActive(false);
 		}
 	}

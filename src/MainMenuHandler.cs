@@ -7,8 +7,8 @@ public class MainMenuHandler : MonoBehaviour {
 		
 	}
 	void Start () {
-		// Every main menu start sets the cash to 500, overwriting anything stored before.
-		PlayerPrefs.SetInt ("UserCash", 500);
+		// The first main menu start sets the cash to 500; a stored balance stays.
+		PlayerPrefs.SetInt ("UserCash", PlayerPrefs.GetInt ("UserCash", 500));
 	}
 	// Update is called once per frame
 	void Update () {

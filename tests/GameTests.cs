@@ -234,11 +234,19 @@ public class GameTests {
 		Play ("click Next");
 		AssertRunning ("Level3");
 		ToFinalStop (2);
-		Play ("wait 1.5", "click restart");
+		Play ("pref totalLevels 5", "wait 1.5", "click restart");
 		AssertRunning ("Level2");
+		Assert.Equal (5, PlayerPrefs.GetInt ("totalLevels"));
 		ToFinalStop (2);
-		Play ("wait 1.5", "click Home");
+		Play ("wait 1.5", "click GetLevelWinPrice 200", "click Home");
 		Assert.Equal ("MainMenu", Application.loadedLevelName);
+		Assert.Equal (700, PlayerPrefs.GetInt ("UserCash"));
+		ToFinalStop (9);
+		Play ("wait 1.5", "arrive FinalStop", "wait 0.1", "click Next");
+		AssertRunning ("MainMenu");
+		ToFinalStop (10);
+		Assert.DoesNotContain ("Exception", Play ("wait 1.5", "click Home", "click playButtonClicked"));
+		Assert.Equal (0, Count ("Lock"));
 	}
 
 	[Fact]
