@@ -60,6 +60,7 @@ public class GameplayScript : MonoBehaviour {
 		if (PlayerPrefs.GetInt ("Music", 1) == 2) {
 			GameObject.Find("BgMusic").GetComponent<AudioSource>().Stop();
 		}
+		isGameStarted = false;
 		isGameComplete = false;
 		currentTime = LevelTime;
 	}

@@ -132,6 +132,8 @@ public class GameTests {
 		Assert.True (Active ("GameFailDialog"));
 		Assert.False (Active ("PauseButton"));
 		Assert.Equal (0, Time.timeScale);
+		Play ("click Restart", "wait 121");
+		Assert.False (Active ("GameFailDialog"));
 	}
 
 	[Fact]
