@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class GameCompletehanlder : MonoBehaviour {
-	int t;
+	int nextLevel;
 	public Text userCashText;
 	// Use this for initialization
 	void Start () {
@@ -23,16 +23,16 @@ public class GameCompletehanlder : MonoBehaviour {
 	public void Next()
 	{
 		Time.timeScale = 1;
-		// ShowGameComplete has already incremented CurrentLevel, so after Level3 t is 4. A value
-		// of 10 sends the player to the main menu.
-		t = PlayerPrefs.GetInt ("CurrentLevel");
-		if (t == 10) {
+		// ShowGameComplete has already incremented CurrentLevel, so after Level3 nextLevel is 4.
+		// A value of 10 sends the player to the main menu.
+		nextLevel = PlayerPrefs.GetInt ("CurrentLevel");
+		if (nextLevel == 10) {
 			Application.LoadLevel("MainMenu");		
 			return;
 		}
 
-		Application.LoadLevel ("Level" + t);
-		print ("Next Level is "+t);
+		Application.LoadLevel ("Level" + nextLevel);
+		print ("Next Level is "+nextLevel);
 	}
 	public void restart()
 	{

@@ -111,15 +111,14 @@ public class GameplayScript : MonoBehaviour {
 	public void ShowGameComplete()
 	{
 		GameObject.FindObjectOfType<GoogleMobileAdsDemoScript> ().ShowInterstitial ();
-		int i;
 		// Winning stores the next level in CurrentLevel, and in totalLevels when it is higher.
 		// Finishing level 3 saves 4, and the menu then unlocks four levels.
-		i = PlayerPrefs.GetInt ("CurrentLevel", 1);
-		i++;
-		PlayerPrefs.SetInt ("CurrentLevel", i);
+		int nextLevel = PlayerPrefs.GetInt ("CurrentLevel", 1);
+		nextLevel++;
+		PlayerPrefs.SetInt ("CurrentLevel", nextLevel);
 
-		if (i > PlayerPrefs.GetInt ("totalLevels", 1)) {
-			PlayerPrefs.SetInt ("totalLevels", i);
+		if (nextLevel > PlayerPrefs.GetInt ("totalLevels", 1)) {
+			PlayerPrefs.SetInt ("totalLevels", nextLevel);
 		}
 		isGameComplete = true;
 		HideGameButtons();

@@ -5,9 +5,8 @@ public class LevelHandlerScript : MonoBehaviour {
 	public GameObject[] locks;
 	// Use this for initialization
 	void Start () {
-		int music;
 		// Here a Music value of 0 (the default) plays and any other value stops.
-		music = PlayerPrefs.GetInt ("Music", 0);
+		int music = PlayerPrefs.GetInt ("Music", 0);
 		if (music==0) {
 			GameObject.Find("BgMusic").GetComponent<AudioSource>().Play();
 		}else{
