@@ -30,31 +30,31 @@ public static class Host {
 
 	public static void Do (string line)
 	{
-		string[] w = line.Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Split ((char[])null, StringSplitOptions.RemoveEmptyEntries);
 		try {
-			switch (w.Length > 0 ? w [0] : "") {
+			switch (words.Length > 0 ? words [0] : "") {
 			case "click":
-				MonoBehaviour script = GameObject.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => b.GetType ().GetMethod (w [1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
-				if (!script) throw new ArgumentException ("no script in this scene has " + w [1]);
-				script.gameObject.SendMessage (w [1], w.Length > 2 ? (object)int.Parse (w [2]) : null);
+				MonoBehaviour script = GameObject.FindObjectsOfType<MonoBehaviour> ().FirstOrDefault (b => b.GetType ().GetMethod (words [1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance) != null);
+				if (!script) throw new ArgumentException ("no script in this scene has " + words [1]);
+				script.gameObject.SendMessage (words [1], words.Length > 2 ? (object)int.Parse (words [2]) : null);
 				Step ();
 				break;
 			case "wait":
-				for (double t = double.Parse (w [1], CultureInfo.InvariantCulture) * 60; t > 0.5; t--) Engine.Frame (1 / 60f);
+				for (double frames = double.Parse (words [1], CultureInfo.InvariantCulture) * 60; frames > 0.5; frames--) Engine.Frame (1 / 60f);
 				break;
 			case "enter":
 			case "exit":
-				Find (w [1]).SendMessage (w [0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", Find ("Bus").GetComponent<Collider> ());
+				Find (words [1]).SendMessage (words [0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit", Find ("Bus").GetComponent<Collider> ());
 				Step ();
 				break;
 			case "arrive":
-				GameObject end = Find (w [1]);
+				GameObject end = Find (words [1]);
 				foreach (splineMove walker in GameObject.FindObjectsOfType<splineMove> ().Where (m => m.enabled).ToArray ())
 					end.SendMessage ("OnTriggerEnter", walker.GetComponent<Collider> ());
 				Step ();
 				break;
 			case "pref":
-				PlayerPrefs.SetInt (w [1], int.Parse (w [2]));
+				PlayerPrefs.SetInt (words [1], int.Parse (words [2]));
 				break;
 			case "show":
 				Show ();
